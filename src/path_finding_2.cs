@@ -167,6 +167,19 @@ namespace path_finding_2
     }
 
     /// <summary>
+    /// Follows prev from the reached finish back toward the start and returns the node one step
+    /// after the start; a finish with no prev (start and finish the same cell) is returned as is.
+    /// </summary>
+    public static unsafe GridNode build_path(GridNode f)
+    {
+      GridNode result = f;
+
+      while (result.prev != null && result.prev->prev != null)
+        result = *result.prev;
+      return result;
+    }
+
+    /// <summary>
     /// Scales the vector (x, y) to length speed and rounds each component. With (30, 40) and speed
     /// 12 the length is 50, giving (7, 10) after rounding 7.2 and 9.6. A zero vector yields (0, 0)
     /// instead of dividing by zero.
@@ -588,6 +601,7 @@ namespace path_finding_2
     /// </summary>
     public const int LowerIndex = 1;
     public const int UpperIndex = 16;
+    public GridRow[] NullBasedArray;
 
     public Grid()
     {
@@ -741,6 +755,23 @@ namespace path_finding_2
       InitDefaults();
       return;
     }
+
+    /// <summary>
+    /// Handles one neighbour n of node: a cell already in the open or close list is left alone;
+    /// otherwise it gets its costs and a prev pointer to the grid's copy of node, which is stored
+    /// first so that it carries this search's prev, and goes into the open list.
+    /// </summary>
+    public unsafe void al(GridNode n)
+    {
+      if (Program.IsInList(n, State.close) || Program.IsInList(n, State.open))
+        return;
+      n.PathCost = node.PathCost + Program.nodeWeight(node, n);
+      n.Heuristic = Program.nodeWeight(n, State.finish);
+      n.TotalCost = n.PathCost + n.Heuristic;
+      Program.points[node.y].set_val(node.x, node);
+      n.prev = Program.points[node.y].get_val(node.x);
+      State.open.Add(n);
+    }
   }
 }
 
@@ -754,9 +785,18 @@ namespace path_finding_2
 {
   public sealed partial class GridRow : System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<GridNode>
   {
+    /// <summary>
+    /// Columns are indexed 1..26 through get_val and set_val, stored 0-based in NullBasedArray.
+    /// </summary>
+    public const int UpperIndex = 26;
+    public GridNode[] NullBasedArray;
+    System.Runtime.InteropServices.GCHandle pin;
+
     public GridRow()
     {
       NullBasedArray = new GridNode[UpperIndex];
+      // Pinned for the row's life, so the pointers get_val hands out stay valid.
+      pin = System.Runtime.InteropServices.GCHandle.Alloc(NullBasedArray, System.Runtime.InteropServices.GCHandleType.Pinned);
       int i = 0;
 
       while (i < UpperIndex)
@@ -778,10 +818,15 @@ namespace path_finding_2
       return b;
     }
 
+    ~GridRow()
+    {
+      pin.Free();
+    }
+
     internal unsafe GridNode* get_val(int param)
     {
-      // The returned pointer outlives the fixed block, so the array may move under it during
-      // garbage collection.
+      // The returned pointer outlives the fixed block; the array is pinned in the constructor, so
+      // it stays where the pointer points.
       fixed (GridNode* node = &NullBasedArray[param - 1])
         return node;
     }
