@@ -208,9 +208,8 @@ namespace path_finding_2
     }
 
     /// <summary>
-    /// One chase step: map both enemy and target pixel positions to grid indices by dividing by the
-    /// 48-pixel cell size, search a route, then move 12 pixels toward the pixel position of the
-    /// returned node.
+    /// One chase step: map both enemy and target pixel positions to the 48-pixel cells that hold
+    /// them, search a route, then move 12 pixels toward the centre of the returned node's cell.
     /// </summary>
     public static void EnemyMove(Enemy e)
     {
@@ -221,15 +220,16 @@ namespace path_finding_2
       GridPoint direction;
 
       cross = e.GetCrossPoint();
-      // Target pixel (384, 524) rounds to grid (8, 11); the grid lookup below requires 1 <= y <=
+      // Target pixel (384, 524) lies in grid cell (9, 11); the grid lookup below requires 1 <= y <=
       // 16 and 1 <= x <= 26 or it throws.
-      x = PABCSystem.PABCSystem.Round(target.obj.Position.X / 48.0);
-      y = PABCSystem.PABCSystem.Round(target.obj.Position.Y / 48.0);
+      x = PABCSystem.PABCSystem.Round((target.obj.Position.X + 24) / 48.0);
+      y = PABCSystem.PABCSystem.Round((target.obj.Position.Y + 24) / 48.0);
       path = find_path(points[cross.y].NullBasedArray[cross.x - 1], points[y].NullBasedArray[x - 1]);
-      // Grid node n sits at pixel n*48 here, while the lime markers in setup are drawn at 24 +
-      // 48*(n-1), half a cell away.
-      direction = directionSpeed(unchecked (path.x * 48 - e.Pos().x), unchecked (path.y * 48 - e.Pos().y), 12);
-      e.MoveOn(direction.x, direction.y, 12);
+      // Grid node n is centred at pixel 24 + 48*(n-1), where setup probed it; with no route
+      // find_path gives the default node (x = 0) and the enemy waits.
+      direction = directionSpeed(unchecked (path.x * 48 - 24 - e.Pos().x), unchecked (path.y * 48 - 24 - e.Pos().y), 12);
+      if (path.x != 0)
+        e.MoveOn(direction.x, direction.y, 12);
       return;
     }
 
@@ -275,12 +275,13 @@ namespace path_finding_2
               x = 24 + 48 * (j - 1);
               y = 24 + 48 * (i - 1);
               r.MoveTo(x - 4, y - 4);
+              // Every cell gets its x and y stored, so that a search may start or end in a blocked
+              // one; only free cells get can_get.
+              points[i].NullBasedArray[j - 1].x = j;
+              points[i].NullBasedArray[j - 1].y = i;
               if (!r.Intersect(edge_zone))
               {
                 r.Color = GraphABC.GraphABC.clLime;
-                // Only free cells get their x and y stored; blocked cells keep x = 0 and y = 0.
-                points[i].NullBasedArray[j - 1].x = j;
-                points[i].NullBasedArray[j - 1].y = i;
                 points[i].NullBasedArray[j - 1].can_get = true;
               }
               if (j >= upper1)
@@ -292,7 +293,7 @@ namespace path_finding_2
           i++;
         }
 
-      // Enemy centre starts at pixel (120, 240), grid cell (3, 5) after rounding.
+      // Enemy centre starts at pixel (120, 240), grid cell (3, 6).
       enemy_one = new Enemy(120, 240, 24, 48);
       target.x = 384;
       target.y = 524;
@@ -456,15 +457,15 @@ namespace path_finding_2
       return;
     }
 
-    /// ВЫЧИСЛЯЕМ ПЕРЕСЕЧЕНИЕ КООРДИНАТНОЙ СЕТКИ КАРТЫ
+    /// ВЫЧИСЛЯЕМ КЛЕТКУ КООРДИНАТНОЙ СЕТКИ КАРТЫ, В КОТОРОЙ ЛЕЖИТ ЦЕНТР
     public GridPoint GetCrossPoint()
     {
       GridPoint result;
       GridPoint temp2 = default;
 
       temp2 = new GridPoint();
-      temp2.x = PABCSystem.PABCSystem.Round(x / 48.0);
-      temp2.y = PABCSystem.PABCSystem.Round(y / 48.0);
+      temp2.x = PABCSystem.PABCSystem.Round((x + 24) / 48.0);
+      temp2.y = PABCSystem.PABCSystem.Round((y + 24) / 48.0);
       result = temp2;
       return result;
     }

@@ -59,7 +59,7 @@ public class GameTests : IClassFixture<RunningGame>
         var node = Program.points.NullBasedArray[y - 1].NullBasedArray[x - 1];
         bool blocked = RunningGame.IsBlocked(x, y);
         Assert.Equal(!blocked, node.can_get);
-        Assert.Equal(blocked ? (0, 0) : (x, y), (node.x, node.y));
+        Assert.Equal((x, y), (node.x, node.y));
       }
   }
 
@@ -71,11 +71,18 @@ public class GameTests : IClassFixture<RunningGame>
     {
       var cell = Program.enemy_one.GetCrossPoint();
       var pos = Program.enemy_one.Pos();
-      Assert.False(RunningGame.IsBlocked(cell.x, cell.y), $"enemy in blocked cell ({cell.x}, {cell.y})");
-      if ((cell.x, cell.y) == (8, 11) && Math.Abs(pos.x - 384) <= 12 && Math.Abs(pos.y - 528) <= 12)
+      // The enemy's centre keeps to walkable cells, the cells whose 48 px square holds it.
+      Assert.False(RunningGame.IsBlocked(pos.x / 48 + 1, pos.y / 48 + 1), $"enemy centre ({pos.x}, {pos.y}) in a blocked cell");
+      if ((cell.x, cell.y) == (9, 11) && Math.Abs(pos.x - 408) <= 12 && Math.Abs(pos.y - 504) <= 12)
         break;
       Assert.True(DateTime.Now < until, $"enemy at ({pos.x}, {pos.y}) has not reached the target");
       Thread.Sleep(5);
+    }
+    // It stays on the centre of the target's cell, (9, 11), where the cell was probed.
+    for (var stay = DateTime.Now.AddSeconds(1); DateTime.Now < stay; Thread.Sleep(5))
+    {
+      var pos = Program.enemy_one.Pos();
+      Assert.True(Math.Abs(pos.x - 408) <= 12 && Math.Abs(pos.y - 504) <= 12, $"enemy left the target for ({pos.x}, {pos.y})");
     }
   }
 }

@@ -11,8 +11,7 @@ public class PathRuleTests
     Program.points = new Grid();
     for (int y = 1; y <= 16; y++)
       for (int x = 1; x <= 26; x++)
-        if (!walls.Contains((x, y)))
-          Program.points.NullBasedArray[y - 1].NullBasedArray[x - 1] = new GridNode { x = x, y = y, can_get = true };
+        Program.points.NullBasedArray[y - 1].NullBasedArray[x - 1] = new GridNode { x = x, y = y, can_get = !walls.Contains((x, y)) };
   }
 
   static GridNode Cell(int x, int y) => Program.points.NullBasedArray[y - 1].NullBasedArray[x - 1];
@@ -39,6 +38,17 @@ public class PathRuleTests
   {
     Fill((20, 9), (20, 11), (19, 10), (21, 10));
     Assert.True(GridNode.op_Equality(default, Program.find_path(Cell(3, 3), Cell(20, 10))));
+  }
+
+  [Fact]
+  public void EnemyMove_TargetInABlockedCell_EnemyWaits()
+  {
+    // The target's pixel (384, 524) lies in cell (9, 11).
+    Fill((9, 11));
+    Program.target.obj = new ABCObjects.RectangleABC(384, 524, 24, 24, GraphABC.GraphABC.clOrange);
+    var enemy = new Enemy(120, 240, 24, 48);
+    Program.EnemyMove(enemy);
+    Assert.Equal((120, 240), (enemy.Pos().x, enemy.Pos().y));
   }
 
   [Fact]
