@@ -26,22 +26,20 @@ namespace path_finding_2
     /// </summary>
     public static List<GridNode> GetDotNeighbors(ref GridNode p)
     {
-      bool result_signal = true;
-
       var neighbors = new List<GridNode>();
       int y = p.y;
       int x = p.x;
       // Checks against 17 and 27 are exclusive upper bounds; with y = 1 the row 0 candidate is
       // rejected, with y = 16 row 17 is rejected.
-      if (y - 1 > 0 && y - 1 < 17 && result_signal && points[y - 1].NullBasedArray[x - 1].can_get)
+      if (y - 1 > 0 && y - 1 < 17 && points[y - 1].NullBasedArray[x - 1].can_get)
         neighbors.Add(points[y - 1].NullBasedArray[x - 1]);
-      if (y + 1 > 0 && y + 1 < 17 && result_signal && points[y + 1].NullBasedArray[x - 1].can_get)
+      if (y + 1 > 0 && y + 1 < 17 && points[y + 1].NullBasedArray[x - 1].can_get)
         neighbors.Add(points[y + 1].NullBasedArray[x - 1]);
       // Column index is shifted twice: once for the left step and once for the 1-based to 0-based
       // conversion, so x = 5 reads NullBasedArray[3].
-      if (x - 1 > 0 && x - 1 < 27 && result_signal && points[y].NullBasedArray[x - 1 - 1].can_get)
+      if (x - 1 > 0 && x - 1 < 27 && points[y].NullBasedArray[x - 1 - 1].can_get)
         neighbors.Add(points[y].NullBasedArray[x - 1 - 1]);
-      if (x + 1 > 0 && x + 1 < 27 && result_signal && points[y].NullBasedArray[x + 1 - 1].can_get)
+      if (x + 1 > 0 && x + 1 < 27 && points[y].NullBasedArray[x + 1 - 1].can_get)
         neighbors.Add(points[y].NullBasedArray[x + 1 - 1]);
       return neighbors;
     }
@@ -99,7 +97,7 @@ namespace path_finding_2
     /// </summary>
     public static double nodeWeight(GridNode n, GridNode f)
     {
-      return PABCSystem.PABCSystem.Sqrt((double)(PABCSystem.PABCSystem.Sqr(f.x - n.x) + PABCSystem.PABCSystem.Sqr(f.y - n.y)));
+      return PABCSystem.PABCSystem.Sqrt(PABCSystem.PABCSystem.Sqr(f.x - n.x) + PABCSystem.PABCSystem.Sqr(f.y - n.y));
     }
 
     /// <summary>
@@ -108,18 +106,12 @@ namespace path_finding_2
     /// </summary>
     public static GridNode choose_node(List<GridNode> nodes, GridNode f)
     {
-      GridNode result;
-      double min = default;
-      double w = default;
-      GridNode best = default;
-
-      var search = new NearestNodeSearch(min, w, f, best);
+      var search = new NearestNodeSearch(0, 0, f, default);
 
       // Start value must exceed any distance on a 26 by 16 grid, whose diagonal is about 30.5.
       search.min = 99999;
       nodes.ForEach(search.ConsiderNode);
-      result = search.best;
-      return result;
+      return search.best;
     }
 
     /// <summary>
@@ -128,11 +120,8 @@ namespace path_finding_2
     /// </summary>
     public static unsafe GridNode find_path(GridNode start, GridNode finish)
     {
-      GridNode result = default;
-      List<GridNode> neighbors = default;
-      List<GridNode> close = default;
       List<GridNode> open;
-      var state = new PathSearchState(finish, neighbors, close);
+      var state = new PathSearchState(finish, null, null);
 
       // start is a by-value copy, so these cost fields are set on the copy and the grid entry is
       // left unchanged.
@@ -151,8 +140,7 @@ namespace path_finding_2
         // Reaching the finish is tested by coordinates only.
         if (step.node.x == step.State.finish.x && step.node.y == step.State.finish.y)
         {
-          result = build_path(step.node);
-          return result;
+          return build_path(step.node);
         }
         DeleteFromList(ref step.State.open, step.node);
         step.State.close.Add(step.node);
@@ -163,7 +151,7 @@ namespace path_finding_2
         step.State.close.Add(step.node);
       }
 
-      return result;
+      return default;
     }
 
     /// <summary>
@@ -186,12 +174,10 @@ namespace path_finding_2
     /// </summary>
     public static GridPoint directionSpeed(int x, int y, double speed)
     {
-      GridPoint result;
-      GridPoint direction_tmp = default;
+      var direction_tmp = new GridPoint();
       double len;
 
-      direction_tmp = new GridPoint();
-      len = PABCSystem.PABCSystem.Sqrt((double)(PABCSystem.PABCSystem.Sqr(x) + PABCSystem.PABCSystem.Sqr(y)));
+      len = PABCSystem.PABCSystem.Sqrt(PABCSystem.PABCSystem.Sqr(x) + PABCSystem.PABCSystem.Sqr(y));
       if (len != 0)
       {
         direction_tmp.x = PABCSystem.PABCSystem.Round(1 / len * x * speed);
@@ -203,8 +189,7 @@ namespace path_finding_2
         direction_tmp.y = 0;
       }
 
-      result = direction_tmp;
-      return result;
+      return direction_tmp;
     }
 
     /// <summary>
@@ -227,7 +212,7 @@ namespace path_finding_2
       path = find_path(points[cross.y].NullBasedArray[cross.x - 1], points[y].NullBasedArray[x - 1]);
       // Grid node n is centred at pixel 24 + 48*(n-1), where setup probed it; with no route
       // find_path gives the default node (x = 0) and the enemy waits.
-      direction = directionSpeed(unchecked (path.x * 48 - 24 - e.Pos().x), unchecked (path.y * 48 - 24 - e.Pos().y), 12);
+      direction = directionSpeed(path.x * 48 - 24 - e.Pos().x, path.y * 48 - 24 - e.Pos().y, 12);
       if (path.x != 0)
         e.MoveOn(direction.x, direction.y, 12);
       return;
@@ -328,7 +313,7 @@ namespace path_finding_2
     {
       target.InitTarget();
       // The grid is created lazily and must exist before SetupAndRunGame indexes into it.
-      if ((object)points == null)
+      if (points == null)
         points = new Grid();
     }
   }
@@ -391,14 +376,10 @@ namespace path_finding_2
     /// Дробную часть координат переводим в int
     public GridPoint IntVector()
     {
-      GridPoint result;
-      GridPoint tmp;
-
-      tmp = new GridPoint();
+      var tmp = new GridPoint();
       tmp.x = PABCSystem.PABCSystem.Round(x);
       tmp.y = PABCSystem.PABCSystem.Round(y);
-      result = tmp;
-      return result;
+      return tmp;
     }
 
     public Vector2 Normalize()
@@ -460,26 +441,18 @@ namespace path_finding_2
     /// ВЫЧИСЛЯЕМ КЛЕТКУ КООРДИНАТНОЙ СЕТКИ КАРТЫ, В КОТОРОЙ ЛЕЖИТ ЦЕНТР
     public GridPoint GetCrossPoint()
     {
-      GridPoint result;
-      GridPoint temp2 = default;
-
-      temp2 = new GridPoint();
-      temp2.x = PABCSystem.PABCSystem.Round((x + 24) / 48.0);
-      temp2.y = PABCSystem.PABCSystem.Round((y + 24) / 48.0);
-      result = temp2;
-      return result;
+      var cell = new GridPoint();
+      cell.x = PABCSystem.PABCSystem.Round((x + 24) / 48.0);
+      cell.y = PABCSystem.PABCSystem.Round((y + 24) / 48.0);
+      return cell;
     }
 
     public GridPoint Pos()
     {
-      GridPoint result;
-      GridPoint t = default;
-
-      t = new GridPoint();
+      var t = new GridPoint();
       t.x = x;
       t.y = y;
-      result = t;
-      return result;
+      return t;
     }
 
     protected internal Enemy()
@@ -704,10 +677,8 @@ namespace path_finding_2
       best = _best;
     }
 
-    public void ConsiderNode(GridNode a)
+    public void ConsiderNode(GridNode n)
     {
-      GridNode n = a;
-
       CurrentDistance = Program.nodeWeight(n, Goal);
       if (CurrentDistance < min)
       {
@@ -839,7 +810,7 @@ namespace path_finding_2
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
     {
-      return ((System.Collections.IEnumerable)NullBasedArray).GetEnumerator();
+      return NullBasedArray.GetEnumerator();
     }
 
     public System.Collections.Generic.IEnumerator<GridNode> GetEnumerator()
