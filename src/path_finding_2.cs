@@ -120,7 +120,7 @@ namespace path_finding_2
     /// </summary>
     public static unsafe GridNode find_path(GridNode start, GridNode finish)
     {
-      List<GridNode> open;
+      List<GridNode> neighbors;
       var state = new PathSearchState(finish, null, null);
 
       // start is a by-value copy, so these cost fields are set on the copy and the grid entry is
@@ -144,10 +144,10 @@ namespace path_finding_2
         }
         DeleteFromList(ref step.State.open, step.node);
         step.State.close.Add(step.node);
-        // GetDotNeighbors returns copies of grid cells; step.al then handles each neighbour
+        // GetDotNeighbors returns copies of grid cells; step.AddNeighbor then handles each neighbour
         // against the shared open and close lists.
-        open = GetDotNeighbors(ref step.node);
-        open.ForEach(step.al);
+        neighbors = GetDotNeighbors(ref step.node);
+        neighbors.ForEach(step.AddNeighbor);
         step.State.close.Add(step.node);
       }
 
@@ -733,7 +733,7 @@ namespace path_finding_2
     /// otherwise it gets its costs and a prev pointer to the grid's copy of node, which is stored
     /// first so that it carries this search's prev, and goes into the open list.
     /// </summary>
-    public unsafe void al(GridNode n)
+    public unsafe void AddNeighbor(GridNode n)
     {
       if (Program.IsInList(n, State.close) || Program.IsInList(n, State.open))
         return;
@@ -803,9 +803,9 @@ namespace path_finding_2
         return node;
     }
 
-    internal void set_val(int left, GridNode right)
+    internal void set_val(int param, GridNode value)
     {
-      NullBasedArray[left - 1] = right;
+      NullBasedArray[param - 1] = value;
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
