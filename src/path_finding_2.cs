@@ -245,12 +245,12 @@ namespace path_finding_2
       // overlaps it stay with can_get false.
       edge_zone = new ABCObjects.PictureABC(0, 0, "..\\..\\img\\obstacle_ver_2.png");
       i = 1;
-      upper = 16;
+      upper = Grid.UpperIndex;
       if (i <= upper)
         for (;;)
         {
           j = 1;
-          upper1 = 26;
+          upper1 = GridRow.UpperIndex;
           if (j <= upper1)
             for (;;)
             {
